@@ -1,3 +1,4 @@
+using HelperClass;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
