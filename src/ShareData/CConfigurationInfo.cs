@@ -35,7 +35,8 @@ namespace ShareData
         /// </summary>
         public bool ReadStartSignalByHardwareTable()
         {
-            return ReadSignal(IOTable?.ControlSignalStartP);
+            CIOTable table = IOTable;
+            return ReadSignal(table, table?.ControlSignalStartP);
         }
 
         /// <summary>
@@ -43,12 +44,13 @@ namespace ShareData
         /// </summary>
         public bool ReadStopSignalByHardwareTable()
         {
-            return ReadSignal(IOTable?.ControlSignalStopP);
+            CIOTable table = IOTable;
+            return ReadSignal(table, table?.ControlSignalStopP);
         }
 
-        private bool ReadSignal(string ioName)
+        private static bool ReadSignal(CIOTable table, string ioName)
         {
-            return !string.IsNullOrEmpty(ioName) && IOTable.GetIOStatus(ioName) == 1;
+            return !string.IsNullOrEmpty(ioName) && table.GetIOStatus(ioName) == 1;
         }
     }
 }

@@ -235,6 +235,7 @@ namespace Lannorel.Domain.MotionCard.Common
                     int RowCount = (int)Math.Ceiling((double)dataGridView1.RowCount / (double)(2000));
 
                     StreamWriter sw = new StreamWriter(savePath, false, Encoding.Default, MaxFileLength * RowCount);
+                    sw.NewLine = "\r\n";
                     string colStr = "";
                     //拼接字符串colStr                   
                     for (int i = 0; i < dataGridView1.Columns.Count; i++)
@@ -398,8 +399,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 List<object> count = new List<object>();
 
                 int j = dataGridView1.SelectedRows[0].Index;
-                // When SelectedRows[0] is row 0, nothing moves, even when moving down.
-                if (j > 0)
+                if (j >= 0)
                 {
                     if (dataGridView1.SelectedRows[0].Index > dataGridView1.SelectedRows[count1 - 1].Index)
                     {

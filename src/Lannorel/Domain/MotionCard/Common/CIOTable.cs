@@ -43,17 +43,17 @@ namespace Lannorel.Domain.MotionCard.Common
         /// <summary>
         /// 上升沿事件对象列表
         /// </summary>
-        private List<R_Edge> r_EdgeEventList = new List<R_Edge>();
+        private TList<R_Edge> r_EdgeEventList = new TList<R_Edge>();
 
         /// <summary>
         /// 上升沿对象列表
         /// </summary>
-        private List<R_Edge> r_EdgeList = new List<R_Edge>();
+        private TList<R_Edge> r_EdgeList = new TList<R_Edge>();
 
         /// <summary>
         /// 下降沿事件对象列表
         /// </summary>
-        private List<F_Edge> f_EdgeEventList = new List<F_Edge>();
+        private TList<F_Edge> f_EdgeEventList = new TList<F_Edge>();
 
         /// <summary>
         /// 下降沿对象列表
@@ -170,8 +170,11 @@ namespace Lannorel.Domain.MotionCard.Common
         public string InputUserIOTable(List<UserIOTableStruct> data)
         {
             string res = "IO名,IO功能注释,备注";
-
-            return "";
+            foreach (UserIOTableStruct item in data)
+            {
+                res += "\r\n" + item.IOName + "," + item.IONotes + "," + item.IORemark;
+            }
+            return res;
         }
 
         /// <summary>
@@ -504,23 +507,27 @@ namespace Lannorel.Domain.MotionCard.Common
             bool d = !(r_StepAuto is null) && r_StepAuto.IoItem.IONotes.Length > 0;
             bool e = !(r_Reset is null) && r_Reset.IoItem.IONotes.Length > 0;
 
-            // Only the first configured signal in the order stop, e-stop, step/auto, reset is
-            // checked on each cycle. This method sets its flag to true and never clears it.
+            // Every configured signal is checked on each cycle. This method sets its flag to true
+            // and never clears it.
+            if (a)
+            {
+                if (GetIORisingEdge(ControlSignalStartP)) ObcControl[ControlSignalNameEnum.启动][0] = true;
+            }
             if (b)
             {
                 // GetIORisingEdge pulses the shared r_EdgeList object here, which consumes the
                 // edge for other callers asking about the same name.
                 if (GetIORisingEdge(ControlSignalStopP)) ObcControl[ControlSignalNameEnum.停止][0] = true;
             }
-            else if (c)
+            if (c)
             {
                 if (GetIORisingEdge(ControlSignalEStopP)) ObcControl[ControlSignalNameEnum.急停][0] = true;
             }
-            else if (d)
+            if (d)
             {
                 if (GetIORisingEdge(ControlSignalStepAutoP)) ObcControl[ControlSignalNameEnum.单步与自动][0] = true;
             }
-            else if (e)
+            if (e)
             {
                 if (GetIORisingEdge(ControlSignalResetP)) ObcControl[ControlSignalNameEnum.复位][0] = true;
             }
@@ -775,6 +782,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 }
                 ioStatus = GetIOStatus(ioItem.IONotes);
                 r_EdgeEventList[i].Pls(ioStatus);
+                if (r_EdgeEventList[i].Q) IORisingEdgeEventHandler?.Invoke(ioItem.IONotes);
             }
 
             for (int i = 0; i < f_EdgeEventList.Count; i++)
@@ -784,6 +792,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 // GetIOStatus resolves to the first row whose name is also empty.
                 ushort ics = GetIOStatus(ioItem.IONotes);
                 f_EdgeEventList[i].Plf(ics);
+                if (f_EdgeEventList[i].Q) IOFallingEdgeEventHandler?.Invoke(ioItem.IONotes);
             }
         }
         /// <summary>
@@ -881,6 +890,7 @@ namespace Lannorel.Domain.MotionCard.Common
                         switch (way)
                         {
                             case GetIOStatusWayEnum.电平:
+                            case GetIOStatusWayEnum.FromBuffer:
                                 // The level mode can yield 3 for names whose status is unknown.
                                 ioTable.Add(item.IONotes, GetIOStatus(item.IONotes));
                                 break;
@@ -985,9 +995,8 @@ namespace Lannorel.Domain.MotionCard.Common
             ushort index = 0;
             for (int j = 0; j < IOTableItems.Count; j++)
             {
-                // Rows are matched on card name, card index and type together. IOCount is not
-                // copied, so the rebuilt row takes the struct default, while the default level is
-                // carried over from the old row.
+                // Rows are matched on card name, card index and type together. IOCount and the
+                // default level are carried over from the old row.
                 if (IOTableItems[j].IOCardName.Equals(items.IOCardName)
                   && IOTableItems[j].IOIndex == items.IOIndex
                   && IOTableItems[j].IOType == items.IOType)
@@ -1001,6 +1010,7 @@ namespace Lannorel.Domain.MotionCard.Common
                         IONotes = items.IONotes,
                         IOType = items.IOType,
                         DefaultIsHighLevel = IOTableItems[j].DefaultIsHighLevel,
+                        IOCount = IOTableItems[j].IOCount,
                     };
 
                     if (items.IONotes.Length > 0)
@@ -1047,6 +1057,7 @@ namespace Lannorel.Domain.MotionCard.Common
                             IONotes = info.IONotes,
                             IOType = info.IOType,
                             DefaultIsHighLevel = IOTableItems[j].DefaultIsHighLevel,
+                        IOCount = IOTableItems[j].IOCount,
                         };
 
                         if (info.IONotes.Length > 0)
@@ -1084,6 +1095,7 @@ namespace Lannorel.Domain.MotionCard.Common
                             IONotes = info.IONotesP,
                             IOType = info.IOType,
                             DefaultIsHighLevel = IOTableItems[j].DefaultIsHighLevel,
+                        IOCount = IOTableItems[j].IOCount,
                         };
 
                         if (info.IONotesP.Length > 0)
@@ -1304,6 +1316,23 @@ namespace Lannorel.Domain.MotionCard.Common
         /// <param name="ioName"></param>
         public void SetIO(int iotableIndex, ushort status)
         {
+            foreach (IotableEditItemInfoStruct item in IOTableItems)
+            {
+                if (item.IOTableIndex == iotableIndex)
+                {
+                    if (IsVirtualIO)
+                    {
+                        vitualIOStatusTab[item.IONotes] = status == 1 ? IOLevelEnum.高 : IOLevelEnum.低;
+                    }
+                    else
+                    {
+                        cioF.SetIO(item.IOCardName, item.IOIndex, status == 1);
+                    }
+
+                    exportSetIOMessage(item);
+                    break;
+                }
+            }
         }
 
         /// <summary>

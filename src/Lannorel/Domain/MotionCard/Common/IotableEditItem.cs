@@ -29,10 +29,6 @@ namespace Lannorel.Domain.MotionCard.Common
         public IotableEditItem()
         {
             InitializeComponent();
-            // Both flags are still false here, so the index and keyword combo boxes start
-            // disabled; setting the flags later does not re-enable them.
-            comboBox1.Enabled = UserSelectIOIndexFlag;
-            CboIOType.Enabled = UserSelectIOKeyCboItemFlag;
             timer1 = new Timer();
             timer1.Interval = 500;
             timer1.Tick += Timer1_Tick1;
@@ -145,6 +141,8 @@ namespace Lannorel.Domain.MotionCard.Common
 
         private void IotableEditItem_Load(object sender, EventArgs e)
         {
+            comboBox1.Enabled = UserSelectIOIndexFlag;
+            CboIOType.Enabled = UserSelectIOKeyCboItemFlag;
             // Only inputs get the keyword list, replacing the designer items; outputs get an empty
             // list.
             if (IOType == IOInOutEnum.In)
