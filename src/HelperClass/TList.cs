@@ -8,7 +8,6 @@ namespace HelperClass
     /// 线程安全列表：每个操作都加锁，枚举时遍历副本，
     /// 供轮询线程读取、UI线程写入的IO表使用
     /// </summary>
-    [Serializable]
     public class TList<T> : IEnumerable<T>
     {
         private readonly List<T> items = new List<T>();

@@ -1057,7 +1057,7 @@ namespace Lannorel.Domain.MotionCard.Common
                             IONotes = info.IONotes,
                             IOType = info.IOType,
                             DefaultIsHighLevel = IOTableItems[j].DefaultIsHighLevel,
-                        IOCount = IOTableItems[j].IOCount,
+                            IOCount = IOTableItems[j].IOCount,
                         };
 
                         if (info.IONotes.Length > 0)
@@ -1095,7 +1095,7 @@ namespace Lannorel.Domain.MotionCard.Common
                             IONotes = info.IONotesP,
                             IOType = info.IOType,
                             DefaultIsHighLevel = IOTableItems[j].DefaultIsHighLevel,
-                        IOCount = IOTableItems[j].IOCount,
+                            IOCount = IOTableItems[j].IOCount,
                         };
 
                         if (info.IONotesP.Length > 0)
