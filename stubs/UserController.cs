@@ -1,4 +1,4 @@
-// 替身：登录服务（不在此处）。SignIn 以给定权限触发 Login 事件，不做任何验证。
+// 替身：登录服务（不在此处）。SignIn 以给定权限记下当前用户并触发 Login 事件，不做任何验证。
 using System;
 
 namespace Lannorel.Domain
@@ -35,11 +35,17 @@ namespace Lannorel.Domain
         public event EventHandler<LoginEventArgs> Login;
 
         /// <summary>
+        /// 当前登录的用户，未登录为null
+        /// </summary>
+        public User CurrentUser { get; private set; }
+
+        /// <summary>
         /// 以给定权限登录
         /// </summary>
         public void SignIn(AuthorityEnum auth)
         {
-            Login?.Invoke(this, new LoginEventArgs() { User = new User() { Auth = auth } });
+            CurrentUser = new User() { Auth = auth };
+            Login?.Invoke(this, new LoginEventArgs() { User = CurrentUser });
         }
     }
 }

@@ -98,11 +98,11 @@ namespace Lannorel.Tests
         {
             string before = File.ReadAllText(used);
             buttonFuntion.ImportData();
-            grid.Rows[4].Cells[3].Value = "X4";
+            grid.Rows[4].Cells[3].Value = "X,4";
             Assert.Equal(new[] { "提示" }, WithDialogs(buttonFuntion.ExportToCsv));
-            Assert.Equal(before.Replace("4,4,输入卡,,", "4,4,输入卡,X4,"), File.ReadAllText(used));
+            Assert.Equal(before.Replace("4,4,输入卡,,", "4,4,输入卡,\"X,4\","), File.ReadAllText(used));
             buttonFuntion.ImportData();
-            Assert.Equal(new[] { "4", "4", "输入卡", "X4", "", "" }, Cells(4));
+            Assert.Equal(new[] { "4", "4", "输入卡", "X,4", "", "" }, Cells(4));
             Assert.Equal(16, grid.RowCount);
         }
 
@@ -110,6 +110,9 @@ namespace Lannorel.Tests
         public void SaveTxtWritesTheMapping()
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            buttonFuntion.Init();
+            grid.Rows.Add("0", "0", "输入卡", "", "启动", "");
+            Assert.Equal(new[] { "" }, WithDialogs(buttonFuntion.SaveTxt));
             buttonFuntion.ImportData();
             WithDialogs(buttonFuntion.SaveTxt, f =>
             {

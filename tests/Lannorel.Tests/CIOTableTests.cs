@@ -74,6 +74,11 @@ namespace Lannorel.Tests
             Assert.Equal(-2, table.InputIOTable(string.Join(Environment.NewLine, rows.Select(r => r.Replace("|64|", "|")))));
             Assert.Equal(-2, table.InputIOTable(string.Join(Environment.NewLine, rows.Select(r => r.Replace("|b|", "|a|")))));
             Assert.Equal(-3, table.InputIOTable(string.Join(Environment.NewLine, rows.Select(r => r.Replace("|64|", "|x|")))));
+            Func<Func<string, string>, int> import = change => table.InputIOTable(string.Join(Environment.NewLine, rows.Select(change)));
+            Assert.Equal(-2, import(r => r.Replace("输入卡|1|1|", "输入卡|0|1|")));
+            Assert.Equal(-2, import(r => r.Replace("|1|In|", "|9|In|")));
+            Assert.Equal(-2, import(r => r.Replace("输入卡|0|0|In|a|64|False", "输入卡|0")));
+            Assert.Equal(-3, import(r => r.Replace("|1|In|", "|x|In|")));
             Assert.Equal("a", table.GetIOTableItems()[0].IONotes);
         }
 
@@ -146,6 +151,7 @@ namespace Lannorel.Tests
         public void EdgesRaiseTheirEvents()
         {
             CIOTable table = NewTable("启动");
+            Assert.Equal(0, table.InputIOTable(string.Join(Environment.NewLine, table.ExportIOTable())));
             table.vitualIOStatusTab["启动"] = IOLevelEnum.低;
             table.IsVirtualIO = true;
             List<string> rising = new List<string>();
@@ -157,9 +163,21 @@ namespace Lannorel.Tests
             Assert.True(table.GetIORisingEdge("启动"));
             Assert.False(table.GetIORisingEdge("启动"));
             Assert.True(Until(() => { lock (rising) return rising.Contains("启动"); }));
+            Thread.Sleep(50);
+            lock (rising) Assert.Single(rising, "启动");
             table.SetIO("启动", false);
             Assert.True(Until(() => { lock (falling) return falling.Contains(true); }));
             Assert.False(table.GetIORisingEdge("绿灯"));
+            table.SetIOTableNotes(new IotableEditItemInfoStruct() { IOCardName = "输入卡", IOIndex = 1, IOTableIndex = 1, IOType = IOInOutEnum.In, IONotes = "开始" });
+            table.SetIO("开始", true);
+            Assert.True(table.GetIORisingEdge("开始"));
+            Assert.True(Until(() => { lock (rising) return rising.Contains("开始"); }));
+            F_Edge f = new F_Edge(new IotableEditItemInfoStruct() { DefaultIsHighLevel = true });
+            f.Plf(1);
+            Assert.False(f.Q);
+            f.Plf(0);
+            f.Plf(1);
+            Assert.True(f.Q);
         }
 
         [Fact]
@@ -192,6 +210,8 @@ namespace Lannorel.Tests
             table.SetIO("停止", false);
             table.SetIO("蜂鸣器", true);
             CConfigurationInfo.Instance.IOTable = table;
+            CIOTable early = new CIOTable() { stopLightIOName = "黄灯" };
+            early.SetIOTableItems(new TList<IotableEditItemInfoStruct>() { new IotableEditItemInfoStruct() { IOCardName = "输出卡", IOType = IOInOutEnum.Out, IONotes = "黄灯" } });
             try
             {
                 Func<string, ushort> level = n => table.GetIOStatus(n);
@@ -203,6 +223,13 @@ namespace Lannorel.Tests
                 CMessage.Instance.AddSoftExceptionMessage(-1, "报警");
                 HashSet<string> seen = new HashSet<string>();
                 Assert.True(Until(() => { seen.Add($"{level("红灯")}{level("蜂鸣器")}{level("黄灯")}{level("绿灯")}"); return seen.Contains("0011") && seen.Contains("1111"); }));
+                CIO cio = new CIO();
+                cio.AddCard("输出卡", 0, 1);
+                early.setCIO(cio);
+                Assert.True(Until(() => early.GetIOStatus("黄灯") == 1));
+                Assert.True(Until(() => level("蜂鸣器") == 0));
+                CConfigurationInfo.Instance.GetAlarmStatus().Remove(-1);
+                Assert.True(Until(() => level("蜂鸣器") == 1 && level("红灯") == 1));
             }
             finally
             {
@@ -212,6 +239,9 @@ namespace Lannorel.Tests
             Thread.Sleep(200);
             table.signalLight(true);
             Assert.Equal(new ushort[] { 1, 1, 1, 1 }, new[] { "绿灯", "黄灯", "红灯", "蜂鸣器" }.Select(n => table.GetIOStatus(n)));
+            CIOTable unnamed = NewTable("a", "b", "c", "d");
+            unnamed.signalLight(true);
+            Assert.Equal(0, unnamed.GetIOStatus((ushort)4));
         }
 
         [Fact]

@@ -64,7 +64,22 @@ namespace Lannorel.Tests
             UserController.Instance.SignIn(AuthorityEnum.ENGINEER);
             Assert.True(button.Enabled);
             Assert.True(row.TbxIOName.Enabled);
+
+            row.startTimer();
+            Assert.True(CIOTableTests.Until(() => { Application.DoEvents(); return button.BackColor == Color.Green; }));
             row.FindForm().Dispose();
+            table.SetIO("运行灯", true);
+            Assert.False(CIOTableTests.Until(() => { Application.DoEvents(); return button.BackColor == Color.Red; }));
+            UserController.Instance.SignIn(AuthorityEnum.OPERATOR);
+            Assert.True(row.TbxIOName.Enabled);
+            IotableEditItem later = Show(table, 5);
+            Assert.False(later.TbxIOName.Enabled);
+            UserController.Instance.SignIn(AuthorityEnum.ENGINEER);
+            later.IOCardName = "别的卡";
+            later.TbxIOName.Text = "新名";
+            ((Button)Find(later, "ButIODispAndAciton")).PerformClick();
+            Assert.Equal(3, table.GetIOStatus("新名"));
+            later.FindForm().Dispose();
         }
 
         [Fact]

@@ -5,6 +5,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.IO;
 using System.Data;
+using System.Text.RegularExpressions;
 
 namespace Lannorel.Domain.MotionCard.Common
 {
@@ -49,8 +50,8 @@ namespace Lannorel.Domain.MotionCard.Common
             {
                 try
                 {
-                    // A row with an empty cell or no matching hidden field throws here, and the
-                    // break stops collection at that row. Every later row is left out of the file.
+                    // A row with an empty cell or no matching hidden field throws here. The error is
+                    // shown and nothing is written, rather than a file missing that row and the rest.
                     tmpIOTableData.Add(new UserIOTableStruct()
                     {
                         IOService = dataGridView1.Rows[i].Cells[2].Value.ToString(),
@@ -64,7 +65,11 @@ namespace Lannorel.Domain.MotionCard.Common
                         );
 
                 }
-                catch { break; }
+                catch (Exception e)
+                {
+                    MessageBox.Show(e.Message);
+                    return;
+                }
             }
             SaveFileDialog f = new SaveFileDialog();
             f.DefaultExt = "txt";
@@ -187,7 +192,8 @@ namespace Lannorel.Domain.MotionCard.Common
                 }
                 else
                 {
-                    strArray = line.Split(new char[] { ',' });
+                    // 只按引号外的逗号拆分，带逗号的值由ExportToCsv加上引号
+                    strArray = Regex.Split(line, ",(?=(?:[^\"]*\"[^\"]*\")*[^\"]*$)");
 
                     // Every data line must have at least as many fields as the header, or the
                     // index throws and the load stops.
@@ -218,6 +224,7 @@ namespace Lannorel.Domain.MotionCard.Common
             else
             {
                 string savePath = "";
+                StreamWriter sw = null;
                 string directory = System.AppDomain.CurrentDomain.BaseDirectory + "Config\\Temp";
                 if (!Directory.Exists(directory))
                 {
@@ -234,7 +241,7 @@ namespace Lannorel.Domain.MotionCard.Common
                     // gives 3 blocks and a 3072-byte buffer.
                     int RowCount = (int)Math.Ceiling((double)dataGridView1.RowCount / (double)(2000));
 
-                    StreamWriter sw = new StreamWriter(savePath, false, Encoding.Default, MaxFileLength * RowCount);
+                    sw = new StreamWriter(savePath, false, Encoding.Default, MaxFileLength * RowCount);
                     sw.NewLine = "\r\n";
                     string colStr = "";
                     //拼接字符串colStr                   
@@ -273,7 +280,8 @@ namespace Lannorel.Domain.MotionCard.Common
                                     if (dataGridView1.Rows[i].Cells[j].Value != null)
                                     {
                                         var str = dataGridView1.Rows[i].Cells[j].Value.ToString();
-                                        strr += str;
+                                        // 含逗号或引号的值加引号（值内引号成对），导入时去掉引号
+                                        strr += str.Contains(",") || str.Contains("\"") ? "\"" + str.Replace("\"", "\"\"") + "\"" : str;
                                         strr += ",";
                                     }
                                     else
@@ -297,6 +305,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 }
                 catch (Exception ex)
                 {
+                    sw?.Close();
                     MessageBox.Show(ex.Message, "保存错误", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
 

@@ -205,10 +205,6 @@ namespace Lannorel.Domain.MotionCard.Common
                 return -1;
             }
 
-            CheckIOIndexRepeat(sp);
-            CheckTableIndex(sp);
-            CheckIOTableIndexContinue(sp);
-
             foreach (string col in sp)
             {
                 string[] item = col.Split('|');
@@ -224,7 +220,7 @@ namespace Lannorel.Domain.MotionCard.Common
                     return -2;
                 }
 
-                if (!(item[4] is null))
+                if (!string.IsNullOrEmpty(item[4]))
                 {
                     noNotes = false;
                 }
@@ -306,6 +302,12 @@ namespace Lannorel.Domain.MotionCard.Common
                 return -3;
             }
 
+            // 卡上索引不重复、表格索引不重复且连续；在字段个数与解析检查之后，短行与非数字不会在此抛出
+            if (!CheckIOIndexRepeat(sp) || !CheckTableIndex(sp) || !CheckIOTableIndexContinue(sp))
+            {
+                return -2;
+            }
+
             SetIOTableItems(aa);
 
             return 0;
@@ -324,12 +326,13 @@ namespace Lannorel.Domain.MotionCard.Common
             {
                 var col = item.Split('|');
                 // The IN and OUT card indexes are checked separately, so the same index may appear
-                // once as IN and once as OUT. Rows with any other type text are ignored.
-                if (col[3] == "IN")
+                // once as IN and once as OUT. The type is matched without case, so the In and Out
+                // that ExportIOTable writes count too; rows with any other type text are ignored.
+                if (col[3].ToUpperInvariant() == "IN")
                 {
                     INIndexs.Add(col[1]);
                 }
-                else if (col[3] == "OUT")
+                else if (col[3].ToUpperInvariant() == "OUT")
                 {
                     OUTIndexs.Add(col[1]);
                 }
@@ -359,13 +362,13 @@ namespace Lannorel.Domain.MotionCard.Common
             foreach (string item in data)
             {
                 var col = item.Split('|');
-                if (col[3] == "IN")
+                if (col[3].ToUpperInvariant() == "IN")
                 {
                     INIndexs.Add(col[2]);
                 }
-                else if (col[3] == "OUT")
+                else if (col[3].ToUpperInvariant() == "OUT")
                 {
-                    INIndexs.Add(col[2]);
+                    OUTIndexs.Add(col[2]);
                 }
             }
             if (!(INIndexs.GroupBy(i => i).Where(g => g.Count() > 1).Count() < 1))
@@ -393,11 +396,11 @@ namespace Lannorel.Domain.MotionCard.Common
             foreach (string item in data)
             {
                 var col = item.Split('|');
-                if (col[3] == "IN")
+                if (col[3].ToUpperInvariant() == "IN")
                 {
                     TableIndexsIN.Add(Convert.ToInt32(col[2]));
                 }
-                else if (col[3] == "OUT")
+                else if (col[3].ToUpperInvariant() == "OUT")
                 {
                     TableIndexsOUT.Add(Convert.ToInt32(col[2]));
                 }
@@ -465,13 +468,14 @@ namespace Lannorel.Domain.MotionCard.Common
         /// </summary>
         private void twork()
         {
-            // Each pass first refreshes the stack lights, then rescans edges. Control buttons are
-            // polled only once a card is attached and its status table is not empty. The 2 ms
-            // sleep sets the base period of every counter and timer below.
+            // Each pass first refreshes the stack lights (once a card is attached, or with virtual
+            // IO), then rescans edges. Control buttons are polled only once a card is attached and
+            // its status table is not empty. The 2 ms sleep sets the base period of every counter
+            // and timer below.
             int sleeptime = -1;
             while (true)
             {
-                signalLight(false);
+                if (IsVirtualIO || !(cioF is null)) signalLight(false);
                 //上升沿与下降沿扫描动作
                 scannIoEdgeSigals();
                 if (cioF is null || cioF.GetIOStatusTable().Count < 1)  //如果cio没实例化则等待
@@ -577,6 +581,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 SetIO(stopLightIOName, true);
                 SetIO(runLightIOName, false);
                 SetIO(alarmLightIOName, true);
+                SetIO(beepIOName, true);
             }
             else if (CConfigurationInfo.Instance.ReadStopSignalByHardwareTable())
             {
@@ -585,6 +590,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 SetIO(stopLightIOName, false);
                 SetIO(runLightIOName, true);
                 SetIO(alarmLightIOName, true);
+                SetIO(beepIOName, true);
             }
         }
         //arm|64|1|IN|80080|0|True
@@ -751,6 +757,19 @@ namespace Lannorel.Domain.MotionCard.Common
                 // false.
                 if (item.IOType == IOInOutEnum.In)
                 {
+                    // 同一IO（卡名、卡上索引、类型）已有边沿对象时（重新导入、改名），只换上新的条目，
+                    // 保留其上次电平，不重复注册
+                    Func<IotableEditItemInfoStruct, bool> sameIO = p => p.IOCardName == item.IOCardName && p.IOIndex == item.IOIndex && p.IOType == item.IOType;
+                    R_Edge r = r_EdgeEventList.Find(p => sameIO(p.IoItem));
+                    if (!(r is null))
+                    {
+                        r.IoItem = item;
+                        r_EdgeList.Find(p => sameIO(p.IoItem)).IoItem = item;
+                        f_EdgeEventList.Find(p => sameIO(p.IoItem)).IoItem = item;
+                        f_EdgeList.Find(p => sameIO(p.IoItem)).IoItem = item;
+                        continue;
+                    }
+
                     // Each input gets two rising-edge and two falling-edge objects. The *EventList
                     // objects are fed by scannIoEdgeSigals on every polling cycle. r_EdgeList
                     // objects are fed only when GetIORisingEdge is called, so their edge is
@@ -1035,6 +1054,8 @@ namespace Lannorel.Domain.MotionCard.Common
                     break;
                 }
             }
+            // 改名后边沿对象换上新名字
+            registerIoEdgeObjects(IOTableItems);
         }
 
         public void SetIOTableNotes(TList<IotableEditItemInfoStruct> items)
@@ -1073,6 +1094,7 @@ namespace Lannorel.Domain.MotionCard.Common
                     }
                 }
             }
+            registerIoEdgeObjects(IOTableItems);
         }
 
         public void SetIOTableNotes(TList<IotableEditItem> items)
@@ -1111,6 +1133,7 @@ namespace Lannorel.Domain.MotionCard.Common
                     }
                 }
             }
+            registerIoEdgeObjects(IOTableItems);
         }
 
         public List<IotableEditItemInfoStruct> GetInIOExitIONotes()
@@ -1267,11 +1290,11 @@ namespace Lannorel.Domain.MotionCard.Common
         /// <param name="ioName"></param>
         public void SetIO(string ioName, bool status)
         {
-            // Only the first row with this name is written. An unknown name does nothing and logs
-            // nothing.
+            // Only the first row with this name is written. An unknown or empty name does nothing
+            // and logs nothing, so an unconfigured lamp never drives an unnamed IO.
             foreach (IotableEditItemInfoStruct item in IOTableItems)
             {
-                if (item.IONotes.Equals(ioName))
+                if (!string.IsNullOrEmpty(ioName) && item.IONotes.Equals(ioName))
                 {
                     if (IsVirtualIO)
                     {

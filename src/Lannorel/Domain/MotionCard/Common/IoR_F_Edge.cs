@@ -8,7 +8,7 @@ namespace Lannorel.Domain.MotionCard.Common
     {
         private R_Edge() { }
         public R_Edge(IotableEditItemInfoStruct ioItem) { IoItem = ioItem; }
-        public IotableEditItemInfoStruct IoItem { get; private set; }
+        public IotableEditItemInfoStruct IoItem { get; internal set; }
 
         private ushort lastSignF = 0;
         public bool Q { get; private set; }
@@ -59,9 +59,12 @@ namespace Lannorel.Domain.MotionCard.Common
     public class F_Edge
     {
         private F_Edge() { }
-        public F_Edge(IotableEditItemInfoStruct ioItem) { IoItem = ioItem; }
-        public IotableEditItemInfoStruct IoItem { get; private set; }
+        public F_Edge(IotableEditItemInfoStruct ioItem) { IoItem = ioItem; lastSignF = (ushort)(ioItem.DefaultIsHighLevel ? 1 : 0); }
+        public IotableEditItemInfoStruct IoItem { get; internal set; }
 
+        /// <summary>
+        /// Starts at the default level, so a signal idling there gives no pulse on the first call.
+        /// </summary>
         private ushort lastSignF = 0;
         public bool Q { get; private set; }
         public void Plf(ushort sign)

@@ -6,6 +6,7 @@ namespace Lannorel.Domain.MotionCard.Common
 
         protected override void Dispose(bool disposing)
         {
+            UserController.Instance.Login -= UserController_Login;
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -29,14 +29,16 @@ namespace Lannorel.Domain.MotionCard.Common
         public IotableEditItem()
         {
             InitializeComponent();
-            timer1 = new Timer();
+            timer1 = new Timer(components);
             timer1.Interval = 500;
             timer1.Tick += Timer1_Tick1;
             timer1.Enabled = false;
 
-            // Removing first keeps a single subscription on the shared instance for this handler.
+            // Removing first keeps a single subscription on the shared instance for this handler;
+            // Dispose removes it. A user already logged in sets the authority at once.
             UserController.Instance.Login -= UserController_Login;
             UserController.Instance.Login += UserController_Login;
+            if (!(UserController.Instance.CurrentUser is null)) SetControlsEnable(UserController.Instance.CurrentUser.Auth);
         }
 
         private void UserController_Login(object sender, LoginEventArgs args)
@@ -45,7 +47,8 @@ namespace Lannorel.Domain.MotionCard.Common
         }
 
         /// <summary>
-        /// Renaming and switching need an authority above OPERATOR; login events alone change this.
+        /// Renaming and switching need an authority above OPERATOR; the login at creation and later
+        /// login events change this.
         /// </summary>
         private void SetControlsEnable(AuthorityEnum auth)
         {
@@ -178,9 +181,10 @@ namespace Lannorel.Domain.MotionCard.Common
         {
             if (IOTableP != null && IONotesP.Length > 0)
             {
-                // Throws if the name is not a key in the status dictionary, unlike the timer,
-                // which checks first.
-                StatusP = IOTableP.getIOstatusDic(GetIOStatusWayEnum.FromBuffer)[IONotesP];
+                // A name that is not a key in the status dictionary does nothing, as in the timer.
+                Dictionary<string, ushort> dic = IOTableP.getIOstatusDic(GetIOStatusWayEnum.FromBuffer);
+                if (!dic.ContainsKey(IONotesP)) return;
+                StatusP = dic[IONotesP];
                 // Toggles: high is switched off, any other level is switched on.
                 if(StatusP == IOLevelEnum.HighLevel.GetHashCode())
                     IOTableP.SetIO(IONotesP, false);
