@@ -1,7 +1,6 @@
 using HelperClass;
 using ShareData;
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
@@ -193,10 +192,9 @@ namespace Lannorel.Domain.MotionCard.Common
             List<string> IONotes = new List<string>();
             bool noNotes = true;
 
-            List<string> sp = new List<string>();
             // Lines are split on the platform newline and blank lines are dropped, so a trailing
             // newline does not count as a row.
-            sp = txt.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).ToList();
+            List<string> sp = txt.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
             // An import can only replace a table of the same size. CreateIOTable or an earlier
             // import must have filled the table first.
@@ -453,14 +451,13 @@ namespace Lannorel.Domain.MotionCard.Common
         /// 取集合中指定索引的元素
         /// </summary>
         /// <typeparam name="T"></typeparam>
-        /// <param name="IOTableItems"></param>
+        /// <param name="list"></param>
         /// <param name="i"></param>
         /// <returns></returns>
-        private T getConcurrentBagiData<T>(TList<T> IOTableItems, int i)
+        private T getItemAt<T>(TList<T> list, int i)
         {
             // The whole collection is copied on every call, so this costs O(n) per element read.
-            List<T> ttt = IOTableItems.ToList();
-            return ttt[i];
+            return list.ToList()[i];
         }
 
         /// <summary>
@@ -472,7 +469,6 @@ namespace Lannorel.Domain.MotionCard.Common
             // IO), then rescans edges. Control buttons are polled only once a card is attached and
             // its status table is not empty. The 2 ms sleep sets the base period of every counter
             // and timer below.
-            int sleeptime = -1;
             while (true)
             {
                 if (IsVirtualIO || !(cioF is null)) signalLight(false);
@@ -482,10 +478,6 @@ namespace Lannorel.Domain.MotionCard.Common
                 {
                     Thread.Sleep(2);
                     continue;
-                }
-                else
-                {
-                    sleeptime = -1;
                 }
 
                 monitorControlSignal();
@@ -680,9 +672,7 @@ namespace Lannorel.Domain.MotionCard.Common
                     return false;
                 }
 
-                IotableEditItemInfoStruct iotableEditItemInfoStruct = IOTableItems.Find(p => p.IONotes == ioName);
-                ushort ioStatus = GetIOStatus(iotableEditItemInfoStruct.IONotes);
-                obj.Pls(ioStatus);
+                obj.Pls(GetIOStatus(ioName));
                 bool flag = obj.Q;
 
                 if (flag)
@@ -726,7 +716,6 @@ namespace Lannorel.Domain.MotionCard.Common
                 if (flag)
                 {
                     //触发事件
-                    IotableEditItemInfoStruct i = IOTableItems.Find(p => p.IONotes == ioName);
                     IOMsgStruct msg = new IOMsgStruct()
                     {
                         ioName = ioName,
@@ -809,8 +798,8 @@ namespace Lannorel.Domain.MotionCard.Common
                 IotableEditItemInfoStruct ioItem = f_EdgeEventList[i].IoItem;
                 // Falling edges are scanned for every input, named or not. For an unnamed input
                 // GetIOStatus resolves to the first row whose name is also empty.
-                ushort ics = GetIOStatus(ioItem.IONotes);
-                f_EdgeEventList[i].Plf(ics);
+                ioStatus = GetIOStatus(ioItem.IONotes);
+                f_EdgeEventList[i].Plf(ioStatus);
                 if (f_EdgeEventList[i].Q) IOFallingEdgeEventHandler?.Invoke(ioItem.IONotes);
             }
         }
@@ -946,7 +935,7 @@ namespace Lannorel.Domain.MotionCard.Common
         public void SetIotableItemList(List<IotableEditItemInfoStruct> data)
         {
             IOTableItems = (TList<IotableEditItemInfoStruct>)data;
-            registerIoEdgeObjects((TList<IotableEditItemInfoStruct>)data);
+            registerIoEdgeObjects(IOTableItems);
         }
 
         /// <summary>
@@ -1011,7 +1000,6 @@ namespace Lannorel.Domain.MotionCard.Common
 
         public void SetIOTableNotes(IotableEditItemInfoStruct items)
         {
-            ushort index = 0;
             for (int j = 0; j < IOTableItems.Count; j++)
             {
                 // Rows are matched on card name, card index and type together. IOCount and the
@@ -1204,7 +1192,7 @@ namespace Lannorel.Domain.MotionCard.Common
                         {
                             // In virtual mode the level comes from vitualIOStatusTab and the card
                             // is never touched.
-                            return (ushort)(int)vitualIOStatusTab[ioName];
+                            return (ushort)vitualIOStatusTab[ioName];
                         }
 
                         int status = cioF.GetIOStatus(item.IOCardName, item.IOIndex, item.IOType);
@@ -1236,7 +1224,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 {
                     if (IsVirtualIO)
                     {
-                        return (ushort)(int)vitualIOStatusTab[item.IONotes];
+                        return (ushort)vitualIOStatusTab[item.IONotes];
                     }
                     int status = cioF.GetIOStatus(item.IOCardName, item.IOIndex, item.IOType);
                     return status == -1 ? (ushort)3 : (ushort)status;
