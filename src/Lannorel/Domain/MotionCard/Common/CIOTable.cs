@@ -489,7 +489,7 @@ namespace Lannorel.Domain.MotionCard.Common
         private void monitorControlSignal()
         {
             // Control signals are found by name among the per-query rising-edge objects. A name
-            // left as "" would match any unnamed input, which is why a to e also require a
+            // left as "" would match any unnamed input, which is why each has* flag also needs a
             // non-empty name.
             R_Edge r_Start = r_EdgeList.Find(p => p.IoItem.IONotes == ControlSignalStartP);
             R_Edge r_Stop = r_EdgeList.Find(p => p.IoItem.IONotes == ControlSignalStopP);
@@ -497,33 +497,33 @@ namespace Lannorel.Domain.MotionCard.Common
             R_Edge r_StepAuto = r_EdgeList.Find(p => p.IoItem.IONotes == ControlSignalStepAutoP);
             R_Edge r_Reset = r_EdgeList.Find(p => p.IoItem.IONotes == ControlSignalResetP);
 
-            bool a = !(r_Start is null) && r_Start.IoItem.IONotes.Length > 0;
-            bool b = !(r_Stop is null) && r_Stop.IoItem.IONotes.Length > 0;
-            bool c = !(r_EStop is null) && r_EStop.IoItem.IONotes.Length > 0;
-            bool d = !(r_StepAuto is null) && r_StepAuto.IoItem.IONotes.Length > 0;
-            bool e = !(r_Reset is null) && r_Reset.IoItem.IONotes.Length > 0;
+            bool hasStart = !(r_Start is null) && r_Start.IoItem.IONotes.Length > 0;
+            bool hasStop = !(r_Stop is null) && r_Stop.IoItem.IONotes.Length > 0;
+            bool hasEStop = !(r_EStop is null) && r_EStop.IoItem.IONotes.Length > 0;
+            bool hasStepAuto = !(r_StepAuto is null) && r_StepAuto.IoItem.IONotes.Length > 0;
+            bool hasReset = !(r_Reset is null) && r_Reset.IoItem.IONotes.Length > 0;
 
             // Every configured signal is checked on each cycle. This method sets its flag to true
             // and never clears it.
-            if (a)
+            if (hasStart)
             {
                 if (GetIORisingEdge(ControlSignalStartP)) ObcControl[ControlSignalNameEnum.启动][0] = true;
             }
-            if (b)
+            if (hasStop)
             {
                 // GetIORisingEdge pulses the shared r_EdgeList object here, which consumes the
                 // edge for other callers asking about the same name.
                 if (GetIORisingEdge(ControlSignalStopP)) ObcControl[ControlSignalNameEnum.停止][0] = true;
             }
-            if (c)
+            if (hasEStop)
             {
                 if (GetIORisingEdge(ControlSignalEStopP)) ObcControl[ControlSignalNameEnum.急停][0] = true;
             }
-            if (d)
+            if (hasStepAuto)
             {
                 if (GetIORisingEdge(ControlSignalStepAutoP)) ObcControl[ControlSignalNameEnum.单步与自动][0] = true;
             }
-            if (e)
+            if (hasReset)
             {
                 if (GetIORisingEdge(ControlSignalResetP)) ObcControl[ControlSignalNameEnum.复位][0] = true;
             }
