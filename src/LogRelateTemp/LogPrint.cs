@@ -37,36 +37,26 @@ namespace LogRelateTemp
         /// </summary>
         public void PrintRunLog(string message)//临时调试用
         {
-            string strtmp = generattePrintStr(message);
-
-            addLogF.executeWriteRunLog(strtmp);
+            addLogF.executeWriteRunLog(generattePrintStr(message));
         }
 
         public  void Print_getIOstatusDicLog(string message)
         {
-            string strtmp = generattePrintStr(message);
-
-            addLogF.execute_getIOstatusDicLog(strtmp);
+            addLogF.execute_getIOstatusDicLog(generattePrintStr(message));
         }
 
         public void Print_GetIOStatusLog(string message)
         {
-            string strtmp = generattePrintStr(message);
-
-            addLogF.execute_GetIOStatus(strtmp);
+            addLogF.execute_GetIOStatus(generattePrintStr(message));
         }
 
         public void Print_SetIOLog(string message)
         {
-            string strtmp = generattePrintStr(message);
-
-            addLogF.execute_SetIO(strtmp);
+            addLogF.execute_SetIO(generattePrintStr(message));
         }
         public void Print_SetIOReverse(string message)
         {
-            string strtmp = generattePrintStr(message);
-
-            addLogF.execute_SetIOReverse(strtmp);
+            addLogF.execute_SetIOReverse(generattePrintStr(message));
         }
 
         /// <summary>
@@ -75,8 +65,7 @@ namespace LogRelateTemp
         /// </summary>
         private string generattePrintStr(string message)
         {
-            System.DateTime time = new System.DateTime();
-            time = System.DateTime.Now;
+            System.DateTime time = System.DateTime.Now;
             int ihour = time.Hour;
 
             int iMinute = time.Minute;
@@ -85,9 +74,7 @@ namespace LogRelateTemp
             string timestr = String.Format("{0:D2}", ihour) + ":" + String.Format("{0:D2}", iMinute) + ":"
                          + String.Format("{0:D2}", iSecond) + ":" + String.Format("{0:D3}", iMillsec) + "        ";
 
-            string printstr = timestr + message;
-
-            return printstr;
+            return timestr + message;
         }
 
         /// <summary>
@@ -130,15 +117,13 @@ namespace LogRelateTemp
             /// </summary>
             private void writeLog(string endStr,String message)
             {
-                System.DateTime time = new System.DateTime();
-                time = System.DateTime.Now;
+                System.DateTime time = System.DateTime.Now;
                 int iday = time.Day;
                 int ihour = time.Hour;
-                int iMinute = time.Minute;
                 try
                 {
-                    string directory = Assembly.GetExecutingAssembly().Location;
-                    string currentDir = Path.GetDirectoryName(directory);
+                    string assemblyPath = Assembly.GetExecutingAssembly().Location;
+                    string currentDir = Path.GetDirectoryName(assemblyPath);
                     string logpath = currentDir + "\\Log\\" + String.Format("{0:D2}", iday) + "_" + String.Format("{0:D2}", ihour) + endStr;
                     // The folder must exist before the FileStream is opened, or the open throws
                     // and the line is lost.
