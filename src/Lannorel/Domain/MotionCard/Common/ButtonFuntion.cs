@@ -130,9 +130,9 @@ namespace Lannorel.Domain.MotionCard.Common
             DataTable dt = new DataTable();
             string line = "";
             string[] strArray = null;
-            string[] stemp = null;
+            string[] headerFields = null;
             int colNums = 0;
-            bool flag = true;
+            bool isHeaderLine = true;
 
             string directory = System.AppDomain.CurrentDomain.BaseDirectory + "Config\\Temp";
             if (!Directory.Exists(directory))
@@ -151,20 +151,20 @@ namespace Lannorel.Domain.MotionCard.Common
             }
 
 
-            string controlpage = File.ReadAllText(filePath, Encoding.Default);
+            string fileText = File.ReadAllText(filePath, Encoding.Default);
             // Lines are split on CRLF only, and blank lines are dropped. The first remaining line
             // is the header.
-            string[] IOTableTextArry = controlpage.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string[] IOTableTextArry = fileText.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < IOTableTextArry.Length; i++)
             {
                 line = IOTableTextArry[i];
-                if (flag)
+                if (isHeaderLine)
                 {
-                    stemp = line.Split(new char[] { ',' });
-                    flag = false;
+                    headerFields = line.Split(new char[] { ',' });
+                    isHeaderLine = false;
                     // The last two header fields are kept out of the grid. Their values go into
                     // twoNodisplayField instead.
-                    colNums = stemp.Length - 2;//最后两位是IO的一些设定.
+                    colNums = headerFields.Length - 2;//最后两位是IO的一些设定.
                     for (int j = 0; j < colNums; j++)
                     {
                         // The first three columns (IO number, index and device) are made
@@ -173,8 +173,8 @@ namespace Lannorel.Domain.MotionCard.Common
                         {
                             // In headers a double quote is turned into a comma. In data cells
                             // quotes are removed.
-                            stemp[j] = stemp[j].Replace("\"", ",");
-                            DataColumn dc = new DataColumn(stemp[j]);
+                            headerFields[j] = headerFields[j].Replace("\"", ",");
+                            DataColumn dc = new DataColumn(headerFields[j]);
                             dc.ReadOnly = true;
 
                             dt.Columns.Add(dc);
@@ -182,8 +182,8 @@ namespace Lannorel.Domain.MotionCard.Common
                         }
                         else
                         {
-                            stemp[j] = stemp[j].Replace("\"", ",");
-                            DataColumn dc = new DataColumn(stemp[j]);
+                            headerFields[j] = headerFields[j].Replace("\"", ",");
+                            DataColumn dc = new DataColumn(headerFields[j]);
                             dt.Columns.Add(dc);
                         }
 
@@ -197,7 +197,7 @@ namespace Lannorel.Domain.MotionCard.Common
 
                     // Every data line must have at least as many fields as the header, or the
                     // index throws and the load stops.
-                    twoNodisplayField.Add(new Tuple<string, string>(strArray[stemp.Length - 2], strArray[stemp.Length - 1]));
+                    twoNodisplayField.Add(new Tuple<string, string>(strArray[headerFields.Length - 2], strArray[headerFields.Length - 1]));
                     DataRow dr = dt.NewRow();
                     for (int j = 0; j < colNums; j++)
                     {
@@ -223,7 +223,6 @@ namespace Lannorel.Domain.MotionCard.Common
             }
             else
             {
-                string savePath = "";
                 StreamWriter sw = null;
                 string directory = System.AppDomain.CurrentDomain.BaseDirectory + "Config\\Temp";
                 if (!Directory.Exists(directory))
@@ -235,13 +234,12 @@ namespace Lannorel.Domain.MotionCard.Common
 
                 try
                 {
-                    savePath = filePath;
-                    int MaxFileLength = 1 * 1024;
+                    int blockBufferSize = 1 * 1024;
                     // The write buffer is 1 KB per started block of 2000 rows, e.g. 4500 rows
                     // gives 3 blocks and a 3072-byte buffer.
-                    int RowCount = (int)Math.Ceiling((double)dataGridView1.RowCount / (double)(2000));
+                    int blockCount = (int)Math.Ceiling((double)dataGridView1.RowCount / 2000);
 
-                    sw = new StreamWriter(savePath, false, Encoding.Default, MaxFileLength * RowCount);
+                    sw = new StreamWriter(filePath, false, Encoding.Default, blockBufferSize * blockCount);
                     sw.NewLine = "\r\n";
                     string colStr = "";
                     //拼接字符串colStr                   
@@ -272,7 +270,7 @@ namespace Lannorel.Domain.MotionCard.Common
                     {
                         if (dataGridView1.Rows[i].Visible == true)
                         {
-                            string strr = "";
+                            string rowStr = "";
                             for (int j = 0; j < dataGridView1.ColumnCount; j++)
                             {
                                 if (dataGridView1.Columns[j].Visible == true)
@@ -281,21 +279,19 @@ namespace Lannorel.Domain.MotionCard.Common
                                     {
                                         var str = dataGridView1.Rows[i].Cells[j].Value.ToString();
                                         // 含逗号或引号的值加引号（值内引号成对），导入时去掉引号
-                                        strr += str.Contains(",") || str.Contains("\"") ? "\"" + str.Replace("\"", "\"\"") + "\"" : str;
-                                        strr += ",";
+                                        rowStr += str.Contains(",") || str.Contains("\"") ? "\"" + str.Replace("\"", "\"\"") + "\"" : str;
+                                        rowStr += ",";
                                     }
                                     else
                                     {
-                                        string str = "";
-                                        strr += str;
-                                        strr += ",";
+                                        rowStr += ",";
                                     }
                                 }
                             }
                             // Row i takes hidden tuple i, so hidden rows still use up their tuples
                             // by position.
-                            strr = strr + twoNodisplayField[i].Item1 + "," + twoNodisplayField[i].Item2;
-                            sw.WriteLine(strr);
+                            rowStr = rowStr + twoNodisplayField[i].Item1 + "," + twoNodisplayField[i].Item2;
+                            sw.WriteLine(rowStr);
                         }
                     }
                     sw.Flush();
@@ -322,39 +318,39 @@ namespace Lannorel.Domain.MotionCard.Common
             try
             {
                 int k = 0;
-                List<object> count = new List<object>();
+                List<object> cellValues = new List<object>();
 
-                int count1 = dataGridView1.SelectedRows.Count;
+                int selectedCount = dataGridView1.SelectedRows.Count;
                 int j = dataGridView1.SelectedRows[0].Index;
                 // When SelectedRows[0] is row 0, nothing moves.
                 if (j > 0)
                 {
-                    // SelectedRows[0] is the highest row, so the block runs from j-count1+1 to j.
-                    // E.g. rows 4-6 selected gives j=6 and count1=3, row 3 must be empty, rows 3-5
-                    // receive the contents and row 6 is cleared.
-                    if (dataGridView1.SelectedRows[0].Index > dataGridView1.SelectedRows[count1 - 1].Index)
+                    // SelectedRows[0] is the highest row, so the block runs from
+                    // j-selectedCount+1 to j. E.g. rows 4-6 selected gives j=6 and selectedCount=3,
+                    // row 3 must be empty, rows 3-5 receive the contents and row 6 is cleared.
+                    if (dataGridView1.SelectedRows[0].Index > dataGridView1.SelectedRows[selectedCount - 1].Index)
                     {
-                        for (int i = j - count1 + 1; i <= j; i++)
+                        for (int i = j - selectedCount + 1; i <= j; i++)
                         {
-                            count.Add(dataGridView1.Rows[i].Cells[3].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[4].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[5].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[3].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[4].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[5].Value);
                         }
                         // Any filled cell in the target row cancels the move. A null cell throws
                         // and is swallowed below.
-                        if (string.IsNullOrEmpty(dataGridView1.Rows[j - count1].Cells[3].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j - count1].Cells[4].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j - count1].Cells[5].Value.ToString()))
+                        if (string.IsNullOrEmpty(dataGridView1.Rows[j - selectedCount].Cells[3].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j - selectedCount].Cells[4].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j - selectedCount].Cells[5].Value.ToString()))
                         {
-                            for (int i = j - count1; i < j; i++)
+                            for (int i = j - selectedCount; i < j; i++)
                             {
-                                dataGridView1.Rows[i].Cells[3].Value = count[3 * k];
-                                dataGridView1.Rows[i].Cells[4].Value = count[3 * k + 1];
-                                dataGridView1.Rows[i].Cells[5].Value = count[3 * k + 2];
+                                dataGridView1.Rows[i].Cells[3].Value = cellValues[3 * k];
+                                dataGridView1.Rows[i].Cells[4].Value = cellValues[3 * k + 1];
+                                dataGridView1.Rows[i].Cells[5].Value = cellValues[3 * k + 2];
                                 k++;
                             }
                             dataGridView1.Rows[j].Cells[3].Value = null;
                             dataGridView1.Rows[j].Cells[4].Value = null;
                             dataGridView1.Rows[j].Cells[5].Value = null;
-                            for (int i = j - count1; i < j; i++)
+                            for (int i = j - selectedCount; i < j; i++)
                             {
                                 dataGridView1.Rows[i].Selected = true;
                             }
@@ -365,29 +361,29 @@ namespace Lannorel.Domain.MotionCard.Common
                     else
                     {
                         // Here SelectedRows[0] is the lowest row j, and the row above is j-1.
-                        for (int i = j; i <= j + count1 - 1; i++)
+                        for (int i = j; i <= j + selectedCount - 1; i++)
                         {
-                            count.Add(dataGridView1.Rows[i].Cells[3].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[4].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[5].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[3].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[4].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[5].Value);
                         }
                         if (string.IsNullOrEmpty(dataGridView1.Rows[j - 1].Cells[3].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j - 1].Cells[4].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j - 1].Cells[5].Value.ToString()))
                         {
-                            for (int i = j - 1; i < j + count1 - 1; i++)
+                            for (int i = j - 1; i < j + selectedCount - 1; i++)
                             {
-                                dataGridView1.Rows[i].Cells[3].Value = count[3 * k];
-                                dataGridView1.Rows[i].Cells[4].Value = count[3 * k + 1];
-                                dataGridView1.Rows[i].Cells[5].Value = count[3 * k + 2];
+                                dataGridView1.Rows[i].Cells[3].Value = cellValues[3 * k];
+                                dataGridView1.Rows[i].Cells[4].Value = cellValues[3 * k + 1];
+                                dataGridView1.Rows[i].Cells[5].Value = cellValues[3 * k + 2];
                                 k++;
                             }
-                            dataGridView1.Rows[j + count1 - 1].Cells[3].Value = null;
-                            dataGridView1.Rows[j + count1 - 1].Cells[4].Value = null;
-                            dataGridView1.Rows[j + count1 - 1].Cells[5].Value = null;
-                            for (int i = j - 1; i < j + count1 - 1; i++)
+                            dataGridView1.Rows[j + selectedCount - 1].Cells[3].Value = null;
+                            dataGridView1.Rows[j + selectedCount - 1].Cells[4].Value = null;
+                            dataGridView1.Rows[j + selectedCount - 1].Cells[5].Value = null;
+                            for (int i = j - 1; i < j + selectedCount - 1; i++)
                             {
                                 dataGridView1.Rows[i].Selected = true;
                             }
-                            dataGridView1.Rows[j + count1 - 1].Selected = false;
+                            dataGridView1.Rows[j + selectedCount - 1].Selected = false;
                         }
                     }
                 }
@@ -404,64 +400,64 @@ namespace Lannorel.Domain.MotionCard.Common
             try
             {
                 int k = 0;
-                int count1 = dataGridView1.SelectedRows.Count;
-                List<object> count = new List<object>();
+                int selectedCount = dataGridView1.SelectedRows.Count;
+                List<object> cellValues = new List<object>();
 
                 int j = dataGridView1.SelectedRows[0].Index;
                 if (j >= 0)
                 {
-                    if (dataGridView1.SelectedRows[0].Index > dataGridView1.SelectedRows[count1 - 1].Index)
+                    if (dataGridView1.SelectedRows[0].Index > dataGridView1.SelectedRows[selectedCount - 1].Index)
                     {
-                        for (int i = j - count1 + 1; i <= j; i++)
+                        for (int i = j - selectedCount + 1; i <= j; i++)
                         {
-                            count.Add(dataGridView1.Rows[i].Cells[3].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[4].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[5].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[3].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[4].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[5].Value);
                         }
                         if (string.IsNullOrEmpty(dataGridView1.Rows[j + 1].Cells[3].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j + 1].Cells[4].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j + 1].Cells[5].Value.ToString()))
                         {
                             // E.g. rows 4-6 with j=6: row 7 must be empty, rows 5-7 receive the
                             // contents and row 4 is cleared.
-                            for (int i = j - count1 + 2; i < j + 2; i++)
+                            for (int i = j - selectedCount + 2; i < j + 2; i++)
                             {
-                                dataGridView1.Rows[i].Cells[3].Value = count[3 * k];
-                                dataGridView1.Rows[i].Cells[4].Value = count[3 * k + 1];
-                                dataGridView1.Rows[i].Cells[5].Value = count[3 * k + 2];
+                                dataGridView1.Rows[i].Cells[3].Value = cellValues[3 * k];
+                                dataGridView1.Rows[i].Cells[4].Value = cellValues[3 * k + 1];
+                                dataGridView1.Rows[i].Cells[5].Value = cellValues[3 * k + 2];
                                 k++;
                             }
-                            dataGridView1.Rows[j - count1 + 1].Cells[3].Value = null;
-                            dataGridView1.Rows[j - count1 + 1].Cells[4].Value = null;
-                            dataGridView1.Rows[j - count1 + 1].Cells[5].Value = null;
-                            for (int i = j - count1 + 2; i < j + 2; i++)
+                            dataGridView1.Rows[j - selectedCount + 1].Cells[3].Value = null;
+                            dataGridView1.Rows[j - selectedCount + 1].Cells[4].Value = null;
+                            dataGridView1.Rows[j - selectedCount + 1].Cells[5].Value = null;
+                            for (int i = j - selectedCount + 2; i < j + 2; i++)
                             {
                                 dataGridView1.Rows[i].Selected = true;
                             }
-                            dataGridView1.Rows[j - count1 + 1].Selected = false;
+                            dataGridView1.Rows[j - selectedCount + 1].Selected = false;
                         }
                     }
                     else
                     {
-                        for (int i = j; i <= j + count1 - 1; i++)
+                        for (int i = j; i <= j + selectedCount - 1; i++)
                         {
-                            count.Add(dataGridView1.Rows[i].Cells[3].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[4].Value);
-                            count.Add(dataGridView1.Rows[i].Cells[5].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[3].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[4].Value);
+                            cellValues.Add(dataGridView1.Rows[i].Cells[5].Value);
                         }
                         // Past the last row this index throws, and the exception is swallowed with
                         // no change.
-                        if (string.IsNullOrEmpty(dataGridView1.Rows[j + count1].Cells[3].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j + count1].Cells[4].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j + count1].Cells[5].Value.ToString()))
+                        if (string.IsNullOrEmpty(dataGridView1.Rows[j + selectedCount].Cells[3].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j + selectedCount].Cells[4].Value.ToString()) && string.IsNullOrEmpty(dataGridView1.Rows[j + selectedCount].Cells[5].Value.ToString()))
                         {
-                            for (int i = j + 1; i < j + count1 + 1; i++)
+                            for (int i = j + 1; i < j + selectedCount + 1; i++)
                             {
-                                dataGridView1.Rows[i].Cells[3].Value = count[3 * k];
-                                dataGridView1.Rows[i].Cells[4].Value = count[3 * k + 1];
-                                dataGridView1.Rows[i].Cells[5].Value = count[3 * k + 2];
+                                dataGridView1.Rows[i].Cells[3].Value = cellValues[3 * k];
+                                dataGridView1.Rows[i].Cells[4].Value = cellValues[3 * k + 1];
+                                dataGridView1.Rows[i].Cells[5].Value = cellValues[3 * k + 2];
                                 k++;
                             }
                             dataGridView1.Rows[j].Cells[3].Value = null;
                             dataGridView1.Rows[j].Cells[4].Value = null;
                             dataGridView1.Rows[j].Cells[5].Value = null;
-                            for (int i = j + 1; i < j + count1 + 1; i++)
+                            for (int i = j + 1; i < j + selectedCount + 1; i++)
                             {
                                 dataGridView1.Rows[i].Selected = true;
                             }
