@@ -98,14 +98,13 @@ namespace Lannorel.Domain.MotionCard.Common
         {
             try
             {
-                IotableEditItemInfoStruct ioItem = new IotableEditItemInfoStruct()
+                return new IotableEditItemInfoStruct()
                 {
                     IOCardName = this.IOCardName,
                     IOIndex = IOIndex,
                     IOType = IOType,
                     IONotes = IONotesP
                 };
-                return ioItem;
 
             }
             catch (Exception err)
@@ -203,9 +202,8 @@ namespace Lannorel.Domain.MotionCard.Common
                 ComboBox IOIndexComboBoxSelect = (ComboBox)sender;
                 // Negative index means the selection was cleared; no table update then.
                 if (IOIndexComboBoxSelect.SelectedIndex < 0) return;
-                string indexStr = IOIndexComboBoxSelect.Text;
                 // Throws if the text is not a number from 0 to 65535.
-                IOIndex = ushort.Parse(indexStr.Trim());
+                IOIndex = ushort.Parse(IOIndexComboBoxSelect.Text.Trim());
 
                 IOTableP.SetIOIndex(IOTableIndex, IOIndex);
         }
