@@ -183,10 +183,8 @@ namespace Lannorel.Domain.MotionCard.Common
         /// </summary>
         public int InputIOTable(string txt)
         {
-            List<string> IOCards = new List<string>();
             List<string> IONames = new List<string>();
             List<string> IOIndexs = new List<string>();
-            List<string> IOInOut = new List<string>();
             List<int> TableIndexsIN = new List<int>();
             List<int> TableIndexsOUT = new List<int>();
             List<string> IONotes = new List<string>();
@@ -276,13 +274,13 @@ namespace Lannorel.Domain.MotionCard.Common
 
             // Rows are parsed into a new list first, so a parse failure leaves the current table
             // and edge objects unchanged.
-            var aa = new TList<IotableEditItemInfoStruct>();
+            var newItems = new TList<IotableEditItemInfoStruct>();
             try
             {
                 foreach (var item in sp)
                 {
                     var col = item.Split('|');
-                    aa.Add(new IotableEditItemInfoStruct()
+                    newItems.Add(new IotableEditItemInfoStruct()
                     {
                         IOCardName = col[0],
                         //设置IO卡索引
@@ -306,7 +304,7 @@ namespace Lannorel.Domain.MotionCard.Common
                 return -2;
             }
 
-            SetIOTableItems(aa);
+            SetIOTableItems(newItems);
 
             return 0;
         }
