@@ -80,6 +80,15 @@ namespace Lannorel.Tests
             Assert.Equal(-2, import(r => r.Replace("输入卡|0|0|In|a|64|False", "输入卡|0")));
             Assert.Equal(-3, import(r => r.Replace("|1|In|", "|x|In|")));
             Assert.Equal("a", table.GetIOTableItems()[0].IONotes);
+            // 两张输入卡的同一卡上索引不算重复
+            CIO twoInputCards = new CIO();
+            twoInputCards.AddCard("输入卡1", 4, 0);
+            twoInputCards.AddCard("输入卡2", 4, 0);
+            twoInputCards.AddCard("输出卡", 0, 4);
+            CIOTable twoCardTable = new CIOTable();
+            twoCardTable.setCIO(twoInputCards);
+            twoCardTable.CreateIOTable();
+            Assert.Equal(0, twoCardTable.InputIOTable(string.Join(Environment.NewLine, twoCardTable.ExportIOTable().Select(r => r.Replace("|0|0|In||", "|0|0|In|启动|")))));
         }
 
         [Fact]

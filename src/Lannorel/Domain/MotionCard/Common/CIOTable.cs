@@ -310,7 +310,7 @@ namespace Lannorel.Domain.MotionCard.Common
         }
 
         /// <summary>
-        /// 检查IOIndex是否重复
+        /// 检查同一IO卡上的IOIndex是否重复
         /// </summary>
         /// <param name="data"></param>
         /// <returns></returns>
@@ -321,16 +321,16 @@ namespace Lannorel.Domain.MotionCard.Common
             foreach (string item in data)
             {
                 var col = item.Split('|');
-                // The IN and OUT card indexes are checked separately, so the same index may appear
-                // once as IN and once as OUT. The type is matched without case, so the In and Out
+                // A point is its card name and card index: the same index may appear on two cards,
+                // and once as IN and once as OUT. The type is matched without case, so the In and Out
                 // that ExportIOTable writes count too; rows with any other type text are ignored.
                 if (col[3].ToUpperInvariant() == "IN")
                 {
-                    INIndexs.Add(col[1]);
+                    INIndexs.Add(col[0] + "|" + col[1]);
                 }
                 else if (col[3].ToUpperInvariant() == "OUT")
                 {
-                    OUTIndexs.Add(col[1]);
+                    OUTIndexs.Add(col[0] + "|" + col[1]);
                 }
             }
             if (!(INIndexs.GroupBy(i => i).Where(g => g.Count() > 1).Count() < 1))
